@@ -647,6 +647,8 @@ namespace PROG_RELAYS_v106
 
                 if (OpenFileDialog1.ShowDialog() == DialogResult.OK)
                 {
+                    // A chosen file replaces what was loaded, so programming waits for its checks.
+                    Button2.Enabled = false;
                     LineValue = File.ReadAllLines(OpenFileDialog1.FileName);
                     // NumLines counts every line in the file, including the two header lines.
                     NumLines = File.ReadAllLines(OpenFileDialog1.FileName).Length;
@@ -680,9 +682,10 @@ namespace PROG_RELAYS_v106
                             case 60000:
                                 Timer_divider = 128;
                                 break;
-                            default: //Invalid value, the divider is left unchanged
+                            default: //Invalid value, loading stops
+                                Label4.Text = "Błąd - plik nie został odczytany poprawnie";
                                 MessageBox.Show("Zła wartość stałej CZAS", "Błąd", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                                break;
+                                return;
                         }
                         // Shown in seconds, for example 250 gives 0.25 sek. The decimal separator
                         // follows the current culture.
@@ -733,8 +736,7 @@ namespace PROG_RELAYS_v106
                     Label4.Text = "Plik został odczytany poprawnie";
                     ProgressBar1.Value = 0;                    
                     GroupBox4.Enabled = true;
-                    // Programming is enabled only after all checks pass. An earlier return leaves
-                    // the previous state as it was.
+                    // Programming is enabled only after all checks pass.
                     Button2.Enabled = true;
                 }
                 else
