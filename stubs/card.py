@@ -10,7 +10,6 @@ import os
 import pty
 import signal
 import sys
-import time
 import tty
 
 path = sys.argv[1]
@@ -23,23 +22,17 @@ if os.path.lexists(path):
 os.symlink(os.ttyname(slave), path)
 print(path, flush=True)
 
-
-def answer(reply):
-    time.sleep(0.01)  # a real card answers over its 9600-baud line, not at once
-    os.write(master, reply)
-
-
 frame = bytearray()
 try:
     while True:
         for byte in os.read(master, 256):
             if not frame and byte == 0x11:
-                answer(b"\x99")
+                os.write(master, b"\x99")
             elif frame or byte == 0x55:
                 frame.append(byte)
                 if len(frame) > 1 and len(frame) == frame[1] + 5:
                     print(" ".join("%02X" % b for b in frame), flush=True)
-                    answer(b"\x88" if sum(frame) % 256 == 0 else b"\x77")
+                    os.write(master, b"\x88" if sum(frame) % 256 == 0 else b"\x77")
                     frame.clear()
 except KeyboardInterrupt:
     pass

@@ -17,7 +17,7 @@ namespace PROG_RELAYS_v106.Tests
                 Assert.True(ui.PortOpen);
                 Assert.False(ui.Form.Button4.Enabled);
                 Assert.False(ui.Form.ComboBox1.Enabled);
-                Assert.Equal("Załaduj plik", ui.Form.Label4.Text);
+                Assert.True(ui.Form.Button3.Enabled);
                 Assert.Empty(ui.Boxes);
             }
         }
@@ -92,9 +92,9 @@ namespace PROG_RELAYS_v106.Tests
                 ui.OpenCard();
                 ui.Load(GoodFile);
                 ui.Form.Button2.PerformClick();
-                Ui.WaitFor(() => { lock (ui.Boxes) return ui.Boxes.Count == 1; });
+                Ui.WaitFor(() => { lock (ui.Card) return ui.Card.Contains("55 03 04 01 01 02 F0 B0"); });
+                Ui.WaitFor(() => ui.Boxes.Count == 1);
                 Assert.Equal("Karta została zaprogramowana poprawnie.", ui.Boxes[0]);
-                Assert.Contains("55 03 04 01 01 02 F0 B0", ui.Card);
                 Assert.Equal(8, ui.Form.ProgressBar1.Maximum);
                 Assert.Equal(8, ui.Form.ProgressBar1.Value);
             }

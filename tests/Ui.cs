@@ -42,7 +42,7 @@ namespace PROG_RELAYS_v106.Tests
                 FieldInfo text = open.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (text != null)
                 {
-                    lock (Boxes) Boxes.Add((string)text.GetValue(open));
+                    Boxes.Add((string)text.GetValue(open));
                     open.Close();
                 }
                 ComboBox name = Controls(open).OfType<ComboBox>().FirstOrDefault(c => c.Text == " ");
@@ -92,7 +92,7 @@ namespace PROG_RELAYS_v106.Tests
             WaitFor(() => { lock (Card) return Card.Contains(path); });
             Form.ComboBox1.Text = path;
             Form.Button4.PerformClick();
-            WaitFor(() => Form.Button3.Enabled);
+            WaitFor(() => Form.Label4.Text == "Załaduj plik");
         }
 
         /// <summary>Writes the lines to a .txt file and loads it with ZAŁADUJ.</summary>
