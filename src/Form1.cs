@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO.Ports;
 using System.IO;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 using Microsoft.VisualBasic;
 
@@ -654,7 +655,8 @@ namespace PROG_RELAYS_v106
                     NumLines = File.ReadAllLines(OpenFileDialog1.FileName).Length;
 
                     //Testing the TIME value
-                    if (Information.IsNumeric(LineValue[0]) == true)
+                    // An empty file, or a number that is not a whole one such as 250.0, is rejected here.
+                    if (NumLines > 0 && Information.IsNumeric(LineValue[0]) == true && int.TryParse(LineValue[0], NumberStyles.AllowLeadingSign, null, out _))
                     {
                         Timer_Interval = Convert.ToInt32(LineValue[0], 10);
                         // Only these seven intervals, in milliseconds, are accepted. Each maps to
@@ -700,7 +702,7 @@ namespace PROG_RELAYS_v106
 
 
                     //Testing the SEQUENCE
-                    if (LineValue[1] == "SINGLE" | LineValue[1] == "LOOP")
+                    if (NumLines > 1 && (LineValue[1] == "SINGLE" | LineValue[1] == "LOOP"))
                     {
                         Label1.Text = LineValue[1];
                     }
@@ -721,9 +723,10 @@ namespace PROG_RELAYS_v106
                     //Testing the program
                     for (int j = 2; j <= NumLines - 1; j++)
                     {
-                        // Lines from index 2 up to the capped NumLines are pattern lines. The
-                        // first bad line stops loading, and its number is reported 1-based.
-                        if (Information.IsNumeric(LineValue[j]) == false)
+                        // Lines from index 2 up to the capped NumLines are pattern lines. Each must be
+                        // a binary number of at most eight significant bits. The first bad line
+                        // stops loading, and its number is reported 1-based.
+                        if (Information.IsNumeric(LineValue[j]) == false || LineValue[j].TrimStart('+').Trim('0', '1') != "" || LineValue[j].TrimStart('+', '0').Length > 8)
                         {
                             Label4.Text = "Błąd - plik nie został odczytany poprawnie";
                             MessageBox.Show("Błąd w programie. Linia nr:" + (j + 1).ToString(), "Błąd", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -767,7 +770,18 @@ namespace PROG_RELAYS_v106
                 // Data reception
                 private void RS232_data_received(object sender, System.IO.Ports.SerialDataReceivedEventArgs e)
                 {
+                    // The port raises this on its own thread; the controls are touched on the
+                    // window's thread.
+                    if (this.InvokeRequired)
+                    {
+                        this.BeginInvoke(new SerialDataReceivedEventHandler(RS232_data_received), sender, e);
+                        return;
+                    }
                     int temp = MySerialPort.BytesToRead;
+                    if (temp == 0)
+                    {
+                        return;
+                    }
                     comBuffer = new byte[temp];
                     MySerialPort.Read(comBuffer, 0, temp);  //Read Data
                     
@@ -828,9 +842,9 @@ namespace PROG_RELAYS_v106
 
                 for (int j = 2; j <= NumLines - 1; j++)
                 {
-                    // Each pattern line is read as base 2. The checked cast throws
-                    // OverflowException for any value above 255, that is, more than eight
-                    // significant bits.
+                    // Each pattern line is read as base 2. Loading has already rejected lines that
+                    // are not binary or have more than eight significant bits, so the checked cast
+                    // fits.
                     TempBuffer[j] = checked((byte)Convert.ToInt32(LineValue[j], 2));
                 }
 

@@ -71,6 +71,10 @@ namespace PROG_RELAYS_v106.Tests
         [InlineData("Zła wartość stałej CZAS", "300", "LOOP", "00000001")]
         [InlineData("Zła wartość stałej SEKWENCJA", "500", "ONCE", "00000001")]
         [InlineData("Błąd w programie. Linia nr:4", "500", "SINGLE", "00000001", "0000001x")]
+        [InlineData("Błąd w programie. Linia nr:3", "500", "SINGLE", "00000002")]
+        [InlineData("Błąd w programie. Linia nr:4", "500", "SINGLE", "00000001", "111111111")]
+        [InlineData("Zła wartość stałej CZAS.")]
+        [InlineData("Zła wartość stałej SEKWENCJA", "500")]
         public void ZaladujRejectsABadFileAfterAGoodOne(string box, params string[] file)
         {
             using (var ui = new Ui())

@@ -28,6 +28,8 @@ namespace PROG_RELAYS_v106.Tests
 
         public Ui()
         {
+            // Controls touched from the port's thread throw, as on Windows under a debugger.
+            Control.CheckForIllegalCrossThreadCalls = true;
             timer.Tick += Answer;
             timer.Start();
             Form = new Form1();
