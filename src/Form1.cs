@@ -65,7 +65,7 @@ namespace PROG_RELAYS_v106
             [System.Diagnostics.DebuggerStepThrough()]
             private void InitializeComponent()
             {
-                this.components = new System.ComponentModel.Container(); ;
+                this.components = new System.ComponentModel.Container();
 
                 GroupBox1 = new GroupBox();
                 Button3 = new Button();
@@ -652,7 +652,7 @@ namespace PROG_RELAYS_v106
                     Button2.Enabled = false;
                     LineValue = File.ReadAllLines(OpenFileDialog1.FileName);
                     // NumLines counts every line in the file, including the two header lines.
-                    NumLines = File.ReadAllLines(OpenFileDialog1.FileName).Length;
+                    NumLines = LineValue.Length;
 
                     //Testing the TIME value
                     // An empty file, or a number that is not a whole one such as 250.0, is rejected here.
@@ -825,7 +825,7 @@ namespace PROG_RELAYS_v106
                 // byte per pattern, then the checksum. With 10 patterns, NumLines is 12, Length is
                 // 10 and the frame is 10 + 4 + 1 = 15 bytes.
                 OutBuffer = new byte[Length + 4 + 1];
-                TempBuffer = new byte[NumLines - 1 + 1];
+                TempBuffer = new byte[NumLines];
 
                 OutBuffer[0] = 0x55;
                 OutBuffer[1] = Length;
@@ -921,9 +921,7 @@ namespace PROG_RELAYS_v106
                     {
                         Label4.Text = "Karta nie jest podłączona!";
                     }
-                
-            }
-
+                }
             }
 
         #endregion
