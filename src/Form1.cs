@@ -766,7 +766,7 @@ namespace PROG_RELAYS_v106
                 Button3.Enabled = false;
             }
 
-            #region "Communication errors"
+            #region "Communication"
                 // Data reception
                 private void RS232_data_received(object sender, System.IO.Ports.SerialDataReceivedEventArgs e)
                 {
@@ -777,13 +777,13 @@ namespace PROG_RELAYS_v106
                         this.BeginInvoke(new SerialDataReceivedEventHandler(RS232_data_received), sender, e);
                         return;
                     }
-                    int temp = MySerialPort.BytesToRead;
-                    if (temp == 0)
+                    int bytesToRead = MySerialPort.BytesToRead;
+                    if (bytesToRead == 0)
                     {
                         return;
                     }
-                    comBuffer = new byte[temp];
-                    MySerialPort.Read(comBuffer, 0, temp);  //Read Data
+                    comBuffer = new byte[bytesToRead];
+                    MySerialPort.Read(comBuffer, 0, bytesToRead);  //Read Data
                     
                     // The card replies with a single byte. 0x88 means the frame was accepted and
                     // 0x77 means it was rejected.
