@@ -656,7 +656,7 @@ namespace PROG_RELAYS_v106
 
                     //Testing the TIME value
                     // An empty file, or a number that is not a whole one such as 250.0, is rejected here.
-                    if (NumLines > 0 && Information.IsNumeric(LineValue[0]) == true && int.TryParse(LineValue[0], NumberStyles.AllowLeadingSign, null, out _))
+                    if (NumLines > 0 && int.TryParse(LineValue[0], NumberStyles.AllowLeadingSign, null, out _))
                     {
                         Timer_Interval = Convert.ToInt32(LineValue[0], 10);
                         // Only these seven intervals, in milliseconds, are accepted. Each maps to
